@@ -17,11 +17,11 @@ public class FallingPortal : MonoBehaviour
     {
         meshRenderer.material = brokenMaterial;
         Invoke("Falling", fallingTime);
-        Destroy(this);
     }
 
     private void Falling()
     {
         rb.useGravity = true;
+        Destroy(this);
     }
 }
