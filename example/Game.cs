@@ -9,6 +9,8 @@ public static class Game
     public static bool quit;
     static readonly Dictionary<object, string> shown = new();
 
+    static Game() => Application.quitting += () => quit = true;
+
     public static void Main()
     {
         Start();
@@ -20,7 +22,6 @@ public static class Game
         quit = false;
         Input.axes.Clear();
         Engine.buildScene = Build;
-        Application.quitting += () => quit = true;
         Engine.LoadScene(0);
         Print();
     }
