@@ -142,17 +142,17 @@ public class MyCharacterController : MonoBehaviour
             Change(2);
         }
     }
-    private void Change(float speed)
+    private void Change(float delay)
     {
         if (isInRage == true)        {
             lightForm.gameObject.transform.localPosition=new Vector3(-0.038f, -0.5f, -0.09f);
-            Invoke("TurnDark", speed);
+            Invoke("TurnDark", delay);
         
         }
         else
         {
             lightForm.gameObject.transform.localPosition=new Vector3(0f, -0.537f, 0f);
-            Invoke("TurnLight", speed);
+            Invoke("TurnLight", delay);
         }
     }   
     private void TurnDark()
