@@ -48,7 +48,7 @@ public class MyCharacterController : MonoBehaviour
         transform.position = new Vector3(0.22f, 0.71f, -29.29f);
         rb = GetComponent<Rigidbody>();
         sphereCollider = GetComponent<SphereCollider>();
-        gameManager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
+        gameManager = FindObjectOfType<GameManager>();
         animatorDark = gameObject.transform.GetChild(0).gameObject.GetComponent<Animator>();
         animatorLight = gameObject.transform.GetChild(1).gameObject.GetComponent<Animator>();
         light = lightForm.gameObject.transform.GetChild(1).gameObject.GetComponent<Renderer>();
